@@ -1,0 +1,14 @@
+using UnityEngine;
+
+public class MainMenuView : MonoBehaviour
+{
+    void Start()
+    {
+        
+    }
+
+    void Update()
+    {
+        
+    }
+}

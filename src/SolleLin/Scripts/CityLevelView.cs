@@ -1,0 +1,14 @@
+using UnityEngine;
+
+public class CityLevelView : MonoBehaviour
+{
+    void Start()
+    {
+
+    }
+
+    void Update()
+    {
+
+    }
+}
