@@ -52,6 +52,17 @@ public class MainStateMachine : MonoBehaviour
         tutorialView.Hide(); // Hide Tutorial screen
     }
 
+    // State: Level1
+    public void Level1_Enter()
+    {
+        level1View.Show(); // Show Level1 screen
+    }
+
+    public void Level1_Exit()
+    {
+        level1View.Hide(); // Hide Level1 screen
+    }
+
     // State: End
     public void End_Enter()
     {

@@ -15,14 +15,14 @@ public class DraggedObjectManager : MonoBehaviour
     private PolygonCollider2D polygonCollider;
     private bool customSpawnedObject = false;
 
-    private List<Collider2D> collisions;
+    private List<Collider2D> collisions = new();
 
     private void OnEnable()
     {
         spriteRenderer = null;
         polygonCollider = null;
 
-        spriteRenderer = null;
+        spriteRenderer = GetComponentInChildren<SpriteRenderer>(true);
 
         signalBus.Subscribe<ItemDragSignal>(OnItemDragSignal);
     }
@@ -54,13 +54,19 @@ public class DraggedObjectManager : MonoBehaviour
                     customSpawnedObject = false;
 
                     draggedObject = spriteRenderer.gameObject;
+                    draggedObject.SetActive(true);
                 }
+                polygonCollider = draggedObject.GetComponent<PolygonCollider2D>();
                 break;
             case ItemDragSignal.DragState.Drag:
                 draggedObject.transform.position = mousePosInWorld;
                 IsDraggedObjectDroppable();
                 break;
             case ItemDragSignal.DragState.End:
+                if (customSpawnedObject)
+                    Destroy(draggedObject);
+                else
+                    spriteRenderer.gameObject.SetActive(false);
                 break;
         }
     }

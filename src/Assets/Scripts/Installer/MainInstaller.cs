@@ -12,6 +12,8 @@ using static ItemDragSignal;
 public class MainInstaller : MonoInstaller
 {
     [SerializeField] private AppSettings appSettings;
+    [SerializeField] private AudioSource musicSource;
+    [SerializeField] private AudioSource sfxSource;
     public override void InstallBindings()
     {
         SignalBusInstaller.Install(Container);
@@ -24,5 +26,7 @@ public class MainInstaller : MonoInstaller
         Container.Bind<StartgameView>().FromComponentInHierarchy(true).AsSingle();
 
         Container.Bind<AppSettings>().FromInstance(Instantiate(appSettings)).AsSingle();
+        Container.Bind<AudioSource>().WithId("music").FromInstance(musicSource).AsSingle();
+        Container.Bind<AudioSource>().WithId("sfx").FromInstance(sfxSource).AsSingle();
     }
 }

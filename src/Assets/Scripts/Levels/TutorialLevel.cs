@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 
-using Doozy.Runtime.Signals;
 
 using MonsterLove.StateMachine;
 

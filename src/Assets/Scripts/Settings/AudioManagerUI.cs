@@ -17,6 +17,7 @@ public class AudioManagerUI : MonoBehaviour
     {
         musicSource.volume = appSettings.MusicVolume;
         sfxSource.volume = appSettings.SfxVolume;
+        musicSource.mute = sfxSource.mute = appSettings.IsMuted;
 
         muteButton.isOn = appSettings.IsMuted;
         muteButton.onClickEvent.AddListener(OnMuteClick);
@@ -30,5 +31,6 @@ public class AudioManagerUI : MonoBehaviour
     void OnMuteClick()
     {
         appSettings.IsMuted = !appSettings.IsMuted;
+        musicSource.mute = sfxSource.mute = appSettings.IsMuted;
     }
 }

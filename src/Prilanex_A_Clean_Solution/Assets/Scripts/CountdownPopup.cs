@@ -26,14 +26,14 @@ public class CountdownPopup : MonoBehaviour
         var opacitySequence = DOTween.Sequence();
         countdownText.text = "3";
         countdownSequence.Append(countdownText.transform.DOScale(0.1f, 0f));
-        countdownSequence.Append(countdownText.transform.DOScale(1f, 1f)).SetEase(Ease.OutBack)
-            .OnComplete(() => { countdownText.text = "2"; });
+        countdownSequence.Append(countdownText.transform.DOScale(1f, 1f).SetEase(Ease.OutBack)
+            .OnComplete(() => { countdownText.text = "2"; }));
         countdownSequence.Append(countdownText.transform.DOScale(0.1f, 0f));
-        countdownSequence.Append(countdownText.transform.DOScale(1f, 1f)).SetEase(Ease.OutBack)
-            .OnComplete(() => { countdownText.text = "1"; });
+        countdownSequence.Append(countdownText.transform.DOScale(1f, 1f).SetEase(Ease.OutBack)
+            .OnComplete(() => { countdownText.text = "1"; }));
         countdownSequence.Append(countdownText.transform.DOScale(0.1f, 0f));
-        countdownSequence.Append(countdownText.transform.DOScale(1f, 1f)).SetEase(Ease.OutBack)
-            .OnComplete(() => { countdownText.text = "GO!"; });
+        countdownSequence.Append(countdownText.transform.DOScale(1f, 1f).SetEase(Ease.OutBack)
+            .OnComplete(() => { countdownText.text = "GO!"; }));
         countdownSequence.Append(countdownText.transform.DOScale(0.1f, 0.3f)).OnComplete(() =>
         {
             uIPopup.Hide();

@@ -39,7 +39,7 @@ public class StartgameView : MonoBehaviour
         uiView.Hide();
     }
 
-    public void Set(string label, Sprite sprite)
+    public void Set(string label, Sprite sprite = null)
     {
         text.text = label;
         if (image)

@@ -1,0 +1,10 @@
+public enum LevelState
+{
+    Initializing,
+    InitializationFailed,
+    Start,
+    Countdown,
+    Playing,
+    Paused,
+    End
+}

@@ -1,0 +1,6 @@
+public enum SpecialItemType
+{
+    Magnet,
+    Shredder,
+    Sorter
+}
