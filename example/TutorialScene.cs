@@ -49,6 +49,7 @@ public class TutorialScene
     {
         Engine.Reset();
         UnityEngine.Random.InitState(7);
+        Screen.SetResolution(1920, 1080, false);
         if (prefsFolder != null) Application.persistentDataPath = prefsFolder;
         var scene = new TutorialScene();
         scene.Build();
@@ -262,7 +263,7 @@ public class TutorialScene
     public static void Drag(Component target, Vector3 to, Action whileHeld = null)
     {
         Pointer(target.transform.position);
-        var e = new PointerEventData { position = Input.mousePosition };
+        var e = new PointerEventData();
         Send<IBeginDragHandler>(target, h => h.OnBeginDrag(e));
         Engine.Frame(0.1f);
         var from = Input.mousePosition;
@@ -271,7 +272,7 @@ public class TutorialScene
         {
             var p = Vector3.LerpUnclamped(from, end, i / 5f);
             e.delta = p - Input.mousePosition;
-            e.position = Input.mousePosition = p;
+            Input.mousePosition = p;
             Send<IDragHandler>(target, h => h.OnDrag(e));
             Engine.Frame(0.1f);
         }

@@ -101,7 +101,6 @@ namespace UnityEngine
         public const float PI = MathF.PI, Deg2Rad = MathF.PI / 180;
         public static int FloorToInt(float f) => (int)MathF.Floor(f);
         public static float Clamp01(float f) => Math.Clamp(f, 0, 1);
-        public static float Min(float a, float b) => MathF.Min(a, b);
         public static float Sin(float f) => MathF.Sin(f);
         public static float LerpUnclamped(float a, float b, float t) => a + (b - a) * t;
     }
