@@ -15,12 +15,17 @@ using Object = UnityEngine.Object;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
-public class GameTests
+public class GameTests : System.IDisposable
 {
     readonly StringWriter log = new();
     readonly string prefs = Path.Combine(Path.GetTempPath(), "ewaste-tests-" + System.Guid.NewGuid());
 
     public GameTests() => System.Console.SetOut(log);
+
+    public void Dispose()
+    {
+        if (Directory.Exists(prefs)) Directory.Delete(prefs, true);
+    }
 
     TutorialScene Scene()
     {
@@ -142,6 +147,8 @@ public class GameTests
         var s = Playing();
         var items = s.SidePanel.GetComponentsInChildren<DragMeUI>();
         Assert.Equal(new[] { s.Magnet, s.Shredder }, items.Select(i => i.CurrentItem));
+        s.SidePanel.SetTimer(95);
+        Assert.Equal("01:35", Named("TimerText").GetComponent<TextMeshProUGUI>().text);
         bool[] on = null;
         Drag(items[1], s.DropZone.transform.position, () => on = new DragTarget[] { s.DropZone, s.MagnetSpot, s.PostSpot }.Select(t => t.InteractionEnabled).ToArray());
         Assert.Equal(new[] { true, false, false }, on);
