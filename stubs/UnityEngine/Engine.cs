@@ -47,9 +47,8 @@ namespace UnityEngine
         public static void Load()
         {
             loaded = true;
-            var order = all.SelectMany(g => g.components.OfType<Behaviour>())
-                .OrderBy(b => b.GetType().GetCustomAttribute<DefaultExecutionOrder>(true)?.order ?? 0).ToList();
-            foreach (var b in order) Sync(b);
+            foreach (var b in Behaviours().OrderBy(b => b.GetType().GetCustomAttribute<DefaultExecutionOrder>(true)?.order ?? 0).ToList())
+                Sync(b);
         }
 
         public static void Frame(float deltaTime)
