@@ -164,6 +164,7 @@ public class GameTests : System.IDisposable
         Assert.Equal(Vector3.one, spawned.transform.localScale);
         Assert.False(s.MagnetSpot.gameObject.activeSelf);
 
+        Assert.False(s.Post.activeSelf);
         Drag(items[0], s.PostSpot.transform.position);
         Assert.True(s.Post.activeSelf);
         Assert.False(s.PostSpot.gameObject.activeSelf);
@@ -185,6 +186,11 @@ public class GameTests : System.IDisposable
             Assert.True(item.GetComponentsInChildren<Image>()[0].enabled);
         }
         Assert.Null(Named("DroppedItem(Clone)"));
+        // A new drag while the missed copy is still going back
+        Drag(items[1], new Vector3(0, -1));
+        Drag(items[1], new Vector3(0, -1), () => Assert.False(items[1].GetComponentsInChildren<Image>()[0].enabled));
+        Run(0.6f);
+        Assert.False(Find<DraggedItemUI>());
     }
 
     [Fact]
@@ -201,6 +207,10 @@ public class GameTests : System.IDisposable
             Run(0.1f);
             Assert.True(item.CurrentItem.Prefab ? copy == null : !copy.activeSelf);
         }
+        s.DraggedObjects.enabled = false;
+        Run(0.1f);
+        s.DraggedObjects.enabled = true;
+        Drag(items[1], new Vector3(2, -1), () => Assert.Equal("DraggedSprite", s.WorldCopy().name));
     }
 
     // Waste into the bin
@@ -263,6 +273,17 @@ public class GameTests : System.IDisposable
         Assert.Equal(Vector3.one * 1.1f, s.Monster.transform.localScale);
         Assert.False(agent.isStopped);
         Assert.NotEqual(cable, agent.destination);
+        // Waste that touches it while it pauses between stops, then at a journey's end
+        var pauses = new System.Func<bool>[] { () => Private<bool>(s.Monster, "_hasReachedInterDestination"),
+            () => Private<int>(s.Monster, "_currentPhase") >= Private<int>(s.Monster, "_numStops") };
+        foreach (var (waste, paused) in new[] { s.Phone, s.Battery }.Zip(pauses))
+        {
+            for (int i = 0; i < 200 && !paused(); i++) Engine.Frame(0.05f);
+            Assert.True(paused());
+            waste.transform.position = s.Monster.transform.position + new Vector3(0.9f, 0);
+            Run(3, 0.05f);
+            Assert.True(waste == null);
+        }
     }
 
     [Fact]

@@ -30,7 +30,8 @@ public class DraggedObjectManager : MonoBehaviour
     private void OnDisable()
     {
         spriteRenderer.gameObject.SetActive(false);
-        Destroy(draggedObject);
+        if (customSpawnedObject)
+            Destroy(draggedObject);
 
         signalBus.Unsubscribe<ItemDragSignal>(OnItemDragSignal);
     }

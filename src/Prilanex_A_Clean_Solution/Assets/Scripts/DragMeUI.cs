@@ -122,11 +122,13 @@ public class DragMeUI : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndDrag
     
     protected virtual void OnFailedDragEnd()
     {
+        var returningObject = draggedObjectInstance;
         draggedObjectInstance.transform.DOScale(Vector3.one, 0.3f).SetEase(Ease.InCubic);
         draggedObjectInstance.transform.GetComponent<RectTransform>().DOAnchorPos(icon.rectTransform.anchoredPosition, 0.5f).OnComplete(() =>
         {
-            icon.enabled = true;
-            Destroy(draggedObjectInstance.gameObject);
+            if (draggedObjectInstance == returningObject)
+                icon.enabled = true;
+            Destroy(returningObject.gameObject);
         });
         var position = Camera.main.ScreenToWorldPoint(Input.mousePosition);
         position.z = 0f;

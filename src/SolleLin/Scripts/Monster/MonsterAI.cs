@@ -88,6 +88,7 @@ public class MonsterAI : MonoBehaviour
         _numStops = Random.Range(minStops, maxStops + 1);
         _distanceRatio = 1.0f / _numStops;
         _currentPhase = 0;
+        _hasReachedInterDestination = false;
 
         _intermediateDestination = GetSkewedDestination(_finalDestination, skewAngleRange);
         _intermediateDestination.z = 0;
@@ -187,6 +188,8 @@ public class MonsterAI : MonoBehaviour
     {
         // Stop wandering
         StopAllCoroutines();
+        _currentPhase = 0;
+        _hasReachedInterDestination = true;
         _navMeshAgent.SetDestination(wastePosition);
 
         // Wait until the monster reaches the waste
