@@ -23,9 +23,9 @@ public struct ItemDragSignal
 
 public struct PlayPauseLevelSignal
 {
-    public PlayPauseLevelSignal(bool pause)
+    public PlayPauseLevelSignal(bool playing)
     {
-        Playing = pause;
+        Playing = playing;
     }
 
     public bool Playing { get; }
@@ -35,9 +35,9 @@ public struct PlayPauseLevelSignal
         return signal.Playing;
     }
 
-    public static implicit operator PlayPauseLevelSignal(bool paused)
+    public static implicit operator PlayPauseLevelSignal(bool playing)
     {
-        return new PlayPauseLevelSignal(paused);
+        return new PlayPauseLevelSignal(playing);
     }
 }
 
