@@ -134,7 +134,7 @@ public class TutorialLevelStateMachine : MonoBehaviour
         stateMachine.ChangeState(LevelState.End);
     }
 
-    private void SwtichToState(LevelState levelState)
+    private void SwitchToState(LevelState levelState)
     {
         stateMachine.ChangeState(levelState);
         signalBus.Fire(new LevelStateChangedSignal(levelState));
