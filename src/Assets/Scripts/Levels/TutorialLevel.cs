@@ -43,20 +43,20 @@ public class TutorialLevel : BaseLevel
         switch (signal.State)
         {
             case DragState.Start:
-                foreach (var item in dragTargets)
+                foreach (var dragTarget in dragTargets)
                 {
-                    if (item.AcceptsItems.Contains(signal.Item.ItemType))
+                    if (dragTarget.AcceptsItems.Contains(signal.Item.ItemType))
                     {
-                        item.SetInteractionEnabled(true, true);
-                        activeDragTargets.Add(item);
+                        dragTarget.SetInteractionEnabled(true, true);
+                        activeDragTargets.Add(dragTarget);
                     }
                 }
             break;
 
             case DragState.End:
-                foreach (var item in activeDragTargets)
+                foreach (var dragTarget in activeDragTargets)
                 {
-                    item.SetInteractionEnabled(false, true);
+                    dragTarget.SetInteractionEnabled(false, true);
                 }
                 activeDragTargets.Clear();
             break;
