@@ -19,7 +19,6 @@ public class DraggedObjectManager : MonoBehaviour
 
     private void OnEnable()
     {
-        spriteRenderer = null;
         polygonCollider = null;
 
         spriteRenderer = GetComponentInChildren<SpriteRenderer>(true);

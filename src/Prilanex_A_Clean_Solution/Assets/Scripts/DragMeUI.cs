@@ -73,7 +73,6 @@ public class DragMeUI : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndDrag
         RaycastHit2D hit = Physics2D.Raycast(position, Vector2.zero, 1000, raycastLayerMask);
         if (hit.collider != null)
         {
-            DragTarget target = hit.collider.GetComponent<DragTarget>();
             draggedObjectInstance.SetDroppable(true);
         }
         else

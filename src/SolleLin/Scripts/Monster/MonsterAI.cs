@@ -135,7 +135,7 @@ public class MonsterAI : MonoBehaviour
     IEnumerator WaitBeforeNextMove()
     {
         yield return new WaitForSeconds(stopDuration);
-        PickNewWanderDestination(); ;
+        PickNewWanderDestination();
 
     }
 
