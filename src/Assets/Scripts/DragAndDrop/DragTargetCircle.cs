@@ -100,7 +100,7 @@ public class DragTargetCircle : DragTarget
         if (icon != null)
         {
             icon.DOFade(value ? 1 : 0, animate ? 0.4f : 0f).SetEase(Ease.OutCubic);
-            var minScale = Vector3.one * 0.1f;
+            var minScale = Vector3.one * MinIconSize;
             icon.transform.DOScale(value ? Vector3.one : minScale, animate ? 0.3f : 0f).SetEase(Ease.OutBack);
         }
     }
